@@ -35,7 +35,7 @@ namespace ELLEDEX.Cheats
         private void SetCheatsEnabled(bool _bEnable)
         {
             CheatManager.s_bCheatsEnabled = _bEnable;
-            MM.GameState.GameStateManager.s_bCheatsEnabled = _bEnable;
+            ELLEDEX.GameState.GameStateManager.s_bCheatsEnabled = _bEnable;
             DebuggingEssentials.WindowManager.s_bEnableConsoleAndInspector = _bEnable;
         }
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using DebuggingEssentials;
+using LB_Utility.Unity;
 using ECM.Components;
 using WelroRix.Maths;
 using WelroRix.Singletons;
@@ -341,12 +342,12 @@ namespace ELLEDEX.Cheats
         [ConsoleCommand("agents.",
             "",
             AccessLevel.Player,
-            command = "Enable",
-            description = "Enables all agents.")]
+            command = "Disable",
+            description = "Disables all agents.")]
         private void DisableAgents()
         {
-            // Also handles enabling agentMovements
-            EntityAIAgent.s_bAICheatEnabled = false;
+            // Also handles disabling agentMovements
+            EntityAIAgent.s_bAICheatEnabled = true;
 
             Debug.Log(c_strCheatLogYellowStart
                       + "Disabled Agents."
@@ -357,12 +358,12 @@ namespace ELLEDEX.Cheats
         [ConsoleCommand("agents.",
             "",
             AccessLevel.Player,
-            command = "Disable",
-            description = "Disables all agents.")]
+            command = "Enable",
+            description = "Enables all agents.")]
         private void EnableAgents()
         {
-            // Also handles disabling agentMovements
-            EntityAIAgent.s_bAICheatEnabled = true;
+            // Also handles enabling agentMovements
+            EntityAIAgent.s_bAICheatEnabled = false;
 
             Debug.Log(c_strCheatLogYellowStart
                       + "Enabled Agents."
@@ -554,7 +555,7 @@ namespace ELLEDEX.Cheats
             "",
             AccessLevel.Player,
             command = "DisablePlayerGodMode",
-            description = "Enables God Mode of the players.")]
+            description = "Disables God Mode of the players.")]
         private void DisablePlayerGodMode()
         {
             var controller = EntityPossessionManager.Instance.GetPlayerController(0);
@@ -1141,18 +1142,17 @@ namespace ELLEDEX.Cheats
 
         #region Artifacts
 
+        private void OnDungeonFloorEntered(DungeonFloorEnteredEvent _event)
+        {
+            // While the toggle is on, player 0 receives one artifact set on every dungeon
+            // floor entered.
+            AddRandomArtifactSet(0, 1);
+        }
+
         private void OnArtifactsToggleValueChanged(bool _bEnabled)
         {
-            // The local function is a new delegate on every call. The remove branch gets a
-            // delegate that was never added, so it cannot unsubscribe a handler added by an
-            // earlier call.
-            void OnDungeonFloorEntered(DungeonFloorEnteredEvent _event)
-            {
-                // While the toggle is on, player 0 receives one artifact set on every dungeon
-                // floor entered.
-                AddRandomArtifactSet(0, 1);
-            }
-
+            // The handler is a method of this instance, so the remove branch matches the delegate
+            // added by an earlier call.
             if (_bEnabled)
             {
                 UnityEventManager<DungeonEvent>.Instance.AddListener<DungeonFloorEnteredEvent>(OnDungeonFloorEntered);
@@ -1485,12 +1485,12 @@ namespace ELLEDEX.Cheats
                       + c_strCheatLogColorEnd);
         }
 
-        [QuickCheat("Player", "Disable Infinite Potions", "Enables infinite usages of potions.", false, false)]
+        [QuickCheat("Player", "Disable Infinite Potions", "Disables infinite usages of potions.", false, false)]
         [ConsoleCommand("player.",
             "",
             AccessLevel.Player,
             command = "Disable Infinite Potions",
-            description = "Enables infinite usages of potions.")]
+            description = "Disables infinite usages of potions.")]
         private void DisableInfinitePotions()
         {
             PlayerSpellHandler.SetInfinitePotions(false);

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace ELLEDEX.Consumables
+{
+    public class Consumable : ScriptableObject
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace ELLEDEX.DungeonSystem
+{
+    public class DungeonEvent
+    {
+    }
+
+    public class DungeonFloorEnteredEvent : DungeonEvent
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace ELLEDEX.DungeonSystem
+{
+    public class DungeonRoomData_SO : ScriptableObject
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace ELLEDEX.Entities.SubComponents.Damage
+{
+    public enum DamageType
+    {
+        Default
+    }
+}

@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace ELLEDEX.EntityAbilities
+{
+    public class AbilityContainer : ScriptableObject
+    {
+        public List<EntityAbility_SO> liAbilities = new List<EntityAbility_SO>();
+    }
+}

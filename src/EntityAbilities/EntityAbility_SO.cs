@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace ELLEDEX.EntityAbilities
+{
+    public class EntityAbility_SO : ScriptableObject, IAbilityGetter
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace ELLEDEX.EntityAbilities
+{
+    public interface IAbilityGetter
+    {
+    }
+}

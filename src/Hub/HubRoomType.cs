@@ -1,0 +1,7 @@
+namespace ELLEDEX.Hub
+{
+    public enum HubRoomType
+    {
+        HUB_ROOM
+    }
+}
