@@ -17,7 +17,6 @@ namespace ELLEDEX.Example
     public static partial class ExampleScene
     {
         internal const string c_strMissingMilestone = "ms_missing", c_strSkipStorySpellKey = "Spell_Shadow";
-        internal static readonly Vector3 s_v3HubRoomPosition = new Vector3(12f, 0f, -4f);
         internal static readonly (string strField, string[] arGuids)[] s_arMilestoneArrays =
         {
             ("m_arFactionUnlockMilestoneGuids", new[] { "ms_faction_north", "ms_faction_south", c_strMissingMilestone }),
@@ -72,7 +71,7 @@ namespace ELLEDEX.Example
 
             Child(_hub, "HubManager").AddComponent<HubManager>();
             GameObject hubRoom = Child(_hub, "HubRoom");
-            hubRoom.transform.position = s_v3HubRoomPosition;
+            hubRoom.transform.position = new Vector3(12f, 0f, -4f);
             SetField(Child(_hub, "HubFloorLayout").AddComponent<HubFloorLayout>(), "m_arRooms", new[] { hubRoom.transform });
         }
     }

@@ -43,17 +43,6 @@ namespace ELLEDEX.Tests
         private static string[] Saved(string _strKey) => JsonSerializer.Deserialize<Dictionary<string, string[]>>(File.ReadAllText(s_strSavePath))[_strKey];
 
         [Fact]
-        public void UnlockTeleportLogsOnlyWhenNewlyUnlocked()
-        {
-            TestGame.Start();
-            Locked("ms_teleport");
-
-            Assert.Contains("Unlocked the milestone required to teleport in the dungeon.", TestGame.Type("dungeon.UnlockTeleport"));
-            AssertUnlocked(true, new[] { "ms_teleport" });
-            Assert.DoesNotContain("Unlocked the milestone", TestGame.Type("dungeon.UnlockTeleport"));
-        }
-
-        [Fact]
         public void MilestoneCommandsUnlockExactlyTheirGuidsAndSkipMissingOnes()
         {
             TestGame.Start();
@@ -84,7 +73,10 @@ namespace ELLEDEX.Tests
 
             Assert.Equal(2, strOutput.Split("Saved progression").Length);
             foreach (ScriptableObjectDatabase.SOCacheEntry entry in database.CachedReferences)
-                Assert.Equal(((CharacterCustomizationItemVariant_SO)entry.ScriptableObject).eType > CustomizationPieceType.DevReward, Saved("CustomizationPieces").Contains(entry.strGuid));
+            {
+                CustomizationPieceType eType = ((CharacterCustomizationItemVariant_SO)entry.ScriptableObject).eType;
+                Assert.Equal(eType != CustomizationPieceType.Default && eType != CustomizationPieceType.DevReward, Saved("CustomizationPieces").Contains(entry.strGuid));
+            }
         }
 
         [Fact]
@@ -103,18 +95,19 @@ namespace ELLEDEX.Tests
         }
 
         [Fact]
-        public void AutoSaveRewritesFileOnlyWhenEnabledAndNewlyUnlocked()
+        public void UnlockTeleportLogsAndAutoSavesOnlyWhenNewlyUnlockedAndEnabled()
         {
             TestGame.Start();
             SaveLoadManager.s_bDisableAutoSave = false;
             Assert.Contains("Auto Save is now disabled.", TestGame.Type("progression.ToggleAutoSave"));
             File.Delete(s_strSavePath);
             Locked("ms_teleport");
-            TestGame.Type("dungeon.UnlockTeleport");
+            Assert.Contains("Unlocked the milestone required to teleport in the dungeon.", TestGame.Type("dungeon.UnlockTeleport"));
+            AssertUnlocked(true, new[] { "ms_teleport" });
             Assert.False(File.Exists(s_strSavePath));
 
             Assert.Contains("Auto Save is now enabled.", TestGame.Type("progression.ToggleAutoSave"));
-            TestGame.Type("dungeon.UnlockTeleport");
+            Assert.DoesNotContain("Unlocked the milestone", TestGame.Type("dungeon.UnlockTeleport"));
             Assert.False(File.Exists(s_strSavePath));
             Locked("ms_teleport");
             TestGame.Type("dungeon.UnlockTeleport");
@@ -159,7 +152,7 @@ namespace ELLEDEX.Tests
             File.Delete(s_strSavePath);
 
             Assert.Contains("Finished skipping Story Act 1.", TestGame.Type("progression.SkipStoryAct1"));
-            Assert.Equal(ExampleScene.s_v3HubRoomPosition, EntityManager.Instance.liActivePlayerEntities[0].transform.position);
+            Assert.Equal(HubFloorLayout.Instance.v3GetRoomPosition(HubRoomType.HUB_ROOM), EntityManager.Instance.liActivePlayerEntities[0].transform.position);
             Assert.True(ProgressionSaveData.bIsProgressionMilestoneUnlocked(introDoneSO));
             Assert.True(PlayerEntityController.bIsAbilityUnlocked(Load<EntityAbility_SO>(ExampleScene.c_strSkipStorySpellKey)));
             Assert.Contains("ms_game_intro_done", Saved("Milestones"));
