@@ -27,6 +27,21 @@ namespace ELLEDEX.Example
         /// </summary>
         public static void HandleLine(string _strLine)
         {
+            // As Unity does for a script's exception, it is logged and the game goes on.
+            try
+            {
+                HandleInput(_strLine);
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+            }
+
+            StandInEngine.RunFrame();
+        }
+
+        private static void HandleInput(string _strLine)
+        {
             string strLine = _strLine.Trim();
             string[] arWords = strLine.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 
@@ -63,8 +78,6 @@ namespace ELLEDEX.Example
             {
                 RuntimeConsole.ExecuteCommand(strLine);
             }
-
-            StandInEngine.RunFrame();
         }
 
         private static Selectable[] ActiveSelectables()

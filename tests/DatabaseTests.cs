@@ -11,13 +11,13 @@ using ELLEDEX.StatTrackingSystem;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
 using Xunit;
+using static ELLEDEX.Tests.TestGame;
 using DatabaseType = ELLEDEX.Database.ScriptableObjectDatabaseType;
 
 namespace ELLEDEX.Tests
 {
     public class DatabaseTests
     {
-        private static T Load<T>(string _strKey) => Addressables.LoadAssetAsync<T>(_strKey).WaitForCompletion();
         private static bool bUnlocked(string _strSpell) => PlayerEntityController.bIsAbilityUnlocked(Load<EntityAbility_SO>(_strSpell));
         private static ScriptableObjectDatabase Db(DatabaseType _eType) => GameDatabaseLoader.GetLoadedDatabase(_eType);
         private static PlayerEntityController Player => EntityPossessionManager.Instance.GetPlayerController(0);

@@ -18,6 +18,7 @@ using ELLEDEX.StatTrackingSystem;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
 using Xunit;
+using static ELLEDEX.Tests.TestGame;
 
 namespace ELLEDEX.Tests
 {
@@ -25,7 +26,6 @@ namespace ELLEDEX.Tests
     {
         private static readonly string s_strSavePath = Path.Combine(Application.persistentDataPath, SaveLoadManager.c_strProgressionFileName);
 
-        private static T Load<T>(string _strKey) => Addressables.LoadAssetAsync<T>(_strKey).WaitForCompletion();
 
         private static ProgressionMilestoneBase_SO Locked(string _strGuid)
         {

@@ -16,23 +16,14 @@ using UnityEngine.AddressableAssets;
 using UnityEngine.Localization.Settings;
 using UnityEngine.Rendering.Universal;
 using Xunit;
+using static ELLEDEX.Tests.TestGame;
 
 namespace ELLEDEX.Tests
 {
     public class ScreenTests
     {
         private static PlayerEntityController Player => EntityPossessionManager.Instance.GetPlayerController(0);
-        private static T Load<T>(string _strKey) => Addressables.LoadAssetAsync<T>(_strKey).WaitForCompletion();
         private static bool bMilestone(string _strKey) => ProgressionSaveData.bIsProgressionMilestoneUnlocked(Load<ProgressionMilestoneBase_SO>(_strKey));
-        private static string Ui() => TestGame.Type("ui").Replace("\r", "");
-
-        // A toggle's name may carry its expected state, " [on]" or " [off]".
-        private static string Click(string _strName)
-        {
-            Match match = Regex.Match(Ui(), @"^(\d+): " + Regex.Escape(_strName) + @"( \[o(n|ff)\])?$", RegexOptions.Multiline);
-            Assert.True(match.Success, _strName + " is not listed.");
-            return TestGame.Type("click " + match.Groups[1].Value);
-        }
 
         private static void Unlock(string _strButton, string _strAsset)
         {

@@ -1,9 +1,11 @@
 using System;
 using System.IO;
+using System.Text.RegularExpressions;
 using DebuggingEssentials;
 using ELLEDEX.Cheats;
 using ELLEDEX.Example;
 using UnityEngine;
+using UnityEngine.AddressableAssets;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -39,6 +41,20 @@ namespace ELLEDEX.Tests
                 foreach (string strLine in _arLines)
                     Program.HandleLine(strLine);
             });
+        }
+
+        public static T Load<T>(string _strKey) => Addressables.LoadAssetAsync<T>(_strKey).WaitForCompletion();
+
+        public static string Ui() => Type("ui").Replace("\r", "");
+
+        /// <summary>
+        /// Clicks the listed button or toggle of that name; a toggle's name may carry its state.
+        /// </summary>
+        public static string Click(string _strName)
+        {
+            Match match = Regex.Match(Ui(), @"^(\d+): " + Regex.Escape(_strName) + @"( \[o(n|ff)\])?$", RegexOptions.Multiline);
+            Assert.True(match.Success, _strName + " is not listed.");
+            return Type("click " + match.Groups[1].Value);
         }
 
         private static string Capture(Action _action)

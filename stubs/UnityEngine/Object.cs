@@ -55,7 +55,28 @@ namespace UnityEngine
             return copy;
         }
 
+        private static readonly List<Object> s_liPendingDestroy = new List<Object>();
+
+        /// <summary>
+        /// As in Unity, the object lives on until the end of the current frame.
+        /// </summary>
         public static void Destroy(Object _object)
+        {
+            if (_object && !s_liPendingDestroy.Contains(_object))
+                s_liPendingDestroy.Add(_object);
+        }
+
+        internal static void DestroyPending()
+        {
+            while (s_liPendingDestroy.Count > 0)
+            {
+                Object pending = s_liPendingDestroy[0];
+                s_liPendingDestroy.RemoveAt(0);
+                DestroyImmediate(pending);
+            }
+        }
+
+        internal static void DestroyImmediate(Object _object)
         {
             if (!_object)
                 return;
@@ -86,7 +107,14 @@ namespace UnityEngine
         internal static void CallMessage(object _target, string _strMethod)
         {
             MethodInfo method = _target.GetType().GetMethod(_strMethod, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-            method?.Invoke(_target, null);
+            try
+            {
+                method?.Invoke(_target, null);
+            }
+            catch (TargetInvocationException e)
+            {
+                Debug.LogException(e.InnerException);
+            }
         }
     }
 
@@ -268,6 +296,7 @@ namespace UnityEngine
                 Object.CallMessage(behaviour, "Update");
             foreach (MonoBehaviour behaviour in liBehaviours.Where(x => x && x.gameObject.activeInHierarchy))
                 Object.CallMessage(behaviour, "OnGUI");
+            Object.DestroyPending();
         }
 
         /// <summary>
@@ -275,6 +304,7 @@ namespace UnityEngine
         /// </summary>
         public static void Reset()
         {
+            Object.DestroyPending();
             SceneManager.UnloadAll();
         }
     }

@@ -80,7 +80,7 @@ namespace UnityEngine.SceneManagement
             if (!_scene.isLoaded)
                 return;
             foreach (GameObject gameObject in _scene.m_data.m_liRootObjects.ToList())
-                Object.Destroy(gameObject);
+                Object.DestroyImmediate(gameObject);
             _scene.m_data.m_bLoaded = false;
             s_liScenes.Remove(_scene);
         }
@@ -95,7 +95,7 @@ namespace UnityEngine.SceneManagement
             foreach (Scene scene in s_liScenes.ToList())
                 UnloadSceneAsync(scene);
             foreach (GameObject gameObject in s_dontDestroyOnLoadScene.m_data.m_liRootObjects.ToList())
-                Object.Destroy(gameObject);
+                Object.DestroyImmediate(gameObject);
         }
     }
 }
