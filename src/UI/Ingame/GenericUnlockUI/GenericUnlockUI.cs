@@ -52,8 +52,7 @@ namespace ELLEDEX.UI.Ingame.GenericUnlockUI
             switch (_asset)
             {
                 case IAbilityArtifact artifact:
-                    if (!PlayerEntityController.bIsAbilityUnlocked(artifact.IModifyAbility))
-                        PlayerEntityController.UnlockAbility(artifact.IModifyAbility);
+                    PlayerEntityController.UnlockAbility(artifact.IModifyAbility);
                     playerController.AddArtifact(artifact);
                     break;
                 case IAbilityGetter spell:
