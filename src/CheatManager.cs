@@ -207,7 +207,7 @@ namespace ELLEDEX.Cheats
                 // When focus arrives, any ability player 0's possessed entity is using is
                 // cancelled, so the entity does not keep acting while input is blocked.
                 PlayerEntityController playerController = (PlayerEntityController)EntityPossessionManager.Instance.GetPlayerController(0);
-                playerController.CurrentPossessedEntity.SubComponent<EntityAbilityHandler>().IInterruptAbility(EntityAbilityHandler.FinishUsingAbilityMode.CancelUsage);
+                playerController?.CurrentPossessedEntity.SubComponent<EntityAbilityHandler>().IInterruptAbility(EntityAbilityHandler.FinishUsingAbilityMode.CancelUsage);
             }
         }
 
@@ -758,6 +758,14 @@ namespace ELLEDEX.Cheats
 
         private void TransformEntity(int _iID, int _iDataSheetID, ScriptableObjectDatabase _databaseSO)
         {
+            if (_iDataSheetID >= _databaseSO.GetGuidDictionary().Count || _iDataSheetID < 0)
+            {
+                Debug.Log(c_strCheatLogRedStart
+                          + "The ID you entered, (" + _iDataSheetID + "), was not valid. Please try again!"
+                          + c_strCheatLogColorEnd);
+                return;
+            }
+
             if (m_dictEntityIDs.TryGetValue(_iID, out Entity entity))
             {
                 // The index is a position in the GUID dictionary's enumeration order, matching the
@@ -826,6 +834,14 @@ namespace ELLEDEX.Cheats
         {
             void SpawnEntity(ScriptableObjectDatabase _databaseSO)
             {
+                if (_iIndex >= _databaseSO.GetGuidDictionary().Count || _iIndex < 0)
+                {
+                    Debug.Log(c_strCheatLogRedStart
+                              + "The ID you entered, (" + _iIndex + "), was not valid. Please try again!"
+                              + c_strCheatLogColorEnd);
+                    return;
+                }
+
                 ScriptableObject dataSheet = _databaseSO.GetGuidDictionary().ElementAt(_iIndex).Value;
                 if (dataSheet == null)
                     return;
@@ -2238,13 +2254,16 @@ namespace ELLEDEX.Cheats
         {
             // The milestone is loaded synchronously. bUnlockProgressionMilestone reports whether
             // an unlock happened, and only then is the result logged.
-            ProgressionMilestoneBase_SO teleportUnlockMilestone = Addressables.LoadAssetAsync<ProgressionMilestoneBase_SO>(m_teleportUnlockedMilestone).WaitForCompletion();
+            AsyncOperationHandle<ProgressionMilestoneBase_SO> loadingOp = Addressables.LoadAssetAsync<ProgressionMilestoneBase_SO>(m_teleportUnlockedMilestone);
+            ProgressionMilestoneBase_SO teleportUnlockMilestone = loadingOp.WaitForCompletion();
             if (ProgressionSaveData.bUnlockProgressionMilestone(teleportUnlockMilestone))
             {
                 Debug.Log(c_strCheatLogYellowStart
                           + "Unlocked the milestone required to teleport in the dungeon."
                           + c_strCheatLogColorEnd);
             }
+
+            Addressables.Release(loadingOp);
         }
 
         /// <summary>

@@ -23,6 +23,12 @@ namespace ELLEDEX.Cheats
 
         internal void Activate ()
         {
+            if ( s_bCheatInProgress )
+            {
+                Debug.LogError ( $"Cannot skip Story Act 1 because a skip is already in progress." );
+                return;
+            }
+
             if ( GameStateManager.eGameState != GameStateManager.GameState.HUB )
             {
                 Debug.LogError ( $"Cannot skip Story Act 1 because Player is not in Hub." );
