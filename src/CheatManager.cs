@@ -206,7 +206,7 @@ namespace ELLEDEX.Cheats
             {
                 // When focus arrives, any ability player 0's possessed entity is using is
                 // cancelled, so the entity does not keep acting while input is blocked.
-                PlayerEntityController playerController = (PlayerEntityController)EntityPossessionManager.Instance.GetPlayerController(0);
+                PlayerEntityController playerController = EntityPossessionManager.Instance.GetPlayerController(0);
                 playerController?.CurrentPossessedEntity.SubComponent<EntityAbilityHandler>().IInterruptAbility(EntityAbilityHandler.FinishUsingAbilityMode.CancelUsage);
             }
         }
@@ -282,8 +282,7 @@ namespace ELLEDEX.Cheats
 
         private void DisplayMousePositionGUI()
         {
-            Vector3 v3MousePosition = Vector3.zero;
-            if (RewiredControllerManager.Instance.bGetMousePositionOnGround(out v3MousePosition))
+            if (RewiredControllerManager.Instance.bGetMousePositionOnGround(out Vector3 v3MousePosition))
             {
                 Vector2 v2ScreenPos = v2GetGUIScreenPos(Rewired.ReInput.controllers.Mouse.screenPosition);
                 // This offset places the label below and to the right of the cursor so the pointer
@@ -1589,7 +1588,7 @@ namespace ELLEDEX.Cheats
                 liScriptableObjects.Add((i, _liObjects[i]));
             }
 
-            foreach (var scriptableObject in liScriptableObjects.OrderBy((x => x.Item2.name)))
+            foreach (var scriptableObject in liScriptableObjects.OrderBy(x => x.Item2.name))
             {
                 Debug.Log($"{scriptableObject.Item2.name} ({scriptableObject.Item1})");
             }
@@ -1951,9 +1950,7 @@ namespace ELLEDEX.Cheats
         {
             // The Magica manager accepts only certain rates and reports whether the value was
             // applied.
-            bool bDidSetUpdateTime = MagicaPhysicsManager.Instance.bSetUpdateTime(_iAmount);
-
-            if (!bDidSetUpdateTime)
+            if (!MagicaPhysicsManager.Instance.bSetUpdateTime(_iAmount))
             {
                 Debug.LogError("Incorrect Magica Update Value!");
             }
@@ -2343,7 +2340,7 @@ namespace ELLEDEX.Cheats
         {
             for (int i = 0; i < _arMilestoneGuids.Length; i++)
             {
-                // GUIs missing from the database are skipped.
+                // GUIDs missing from the database are skipped.
                 if (_databaseSO.bTryGetScriptableObject(_arMilestoneGuids[i], out ScriptableObject milestoneBase))
                 {
                     ProgressionSaveData.bUnlockProgressionMilestone(milestoneBase as ProgressionMilestoneBase_SO);
