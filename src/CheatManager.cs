@@ -1276,7 +1276,7 @@ namespace ELLEDEX.Cheats
             AccessLevel.Player,
             command = "AddArtifact",
             description = "Adds the defined artifact to the specified player. | Specify the player id, then the artifacts name, e.g. 'Artifact_Jostle_Shockwave'.")]
-        private void AddArtifact(int _iID, string _strArtifactName)
+        private void AddArtifact(int _iPlayerID, string _strArtifactName)
         {
             void AddArtifact(ScriptableObjectDatabase _databaseSO)
             {
@@ -1291,7 +1291,7 @@ namespace ELLEDEX.Cheats
                     return;
                 }
 
-                AddArtifactInternal(_iID, artifact);
+                AddArtifactInternal(_iPlayerID, artifact);
             }
 
             GameDatabaseLoader.LoadDatabase(ScriptableObjectDatabaseType.Artifact, AddArtifact);
@@ -1325,14 +1325,14 @@ namespace ELLEDEX.Cheats
             GameDatabaseLoader.LoadDatabase(ScriptableObjectDatabaseType.Artifact, (ScriptableObjectDatabase _databaseSO) => AddArtifact(_iPlayerID, _iArtifactID, _databaseSO));
         }
 
-        private void AddArtifactInternal(int _iID, IAbilityArtifact artifact)
+        private void AddArtifactInternal(int _iPlayerID, IAbilityArtifact artifact)
         {
             // An artifact modifies an ability, so that ability is unlocked first; the player
             // controller then receives an artifact whose spell is already available.
             if (!PlayerEntityController.bIsAbilityUnlocked(artifact.IModifyAbility))
                 UnlockSpell(((UnityEngine.Object)artifact.IModifyAbility).name);
 
-            EntityPossessionManager.Instance.GetPlayerController(_iID).AddArtifact(artifact);
+            EntityPossessionManager.Instance.GetPlayerController(_iPlayerID).AddArtifact(artifact);
 
             Debug.Log(c_strCheatLogYellowStart
                       + "Added artifact " + artifact.strGetName() + "."
@@ -1399,10 +1399,10 @@ namespace ELLEDEX.Cheats
             AccessLevel.Player,
             command = "AddConsumableByID",
             description = "Adds the defined consumables to the specified player | Specify the player id, then the consumable's ID.")]
-        private void AddConsumable(int _iID, int _iConsumableID)
+        private void AddConsumable(int _iPlayerID, int _iConsumableID)
         {
             GameDatabaseLoader.LoadDatabase(ScriptableObjectDatabaseType.Consumable,
-                (ScriptableObjectDatabase _databaseSO) => AddConsumable(_iID, _iConsumableID, _databaseSO));
+                (ScriptableObjectDatabase _databaseSO) => AddConsumable(_iPlayerID, _iConsumableID, _databaseSO));
         }
 
         [ConsoleCommand("player.",
@@ -1416,7 +1416,7 @@ namespace ELLEDEX.Cheats
                 (ScriptableObjectDatabase _databaseSO) => AddConsumable(_iPlayerID, _strConsumableName, _databaseSO));
         }
         
-        private void AddConsumable(int _iID, int _iConsumableID, ScriptableObjectDatabase _databaseSO)
+        private void AddConsumable(int _iPlayerID, int _iConsumableID, ScriptableObjectDatabase _databaseSO)
         {
             if (_iConsumableID >= _databaseSO.GetGuidDictionary().Count || _iConsumableID < 0)
             {
@@ -1431,7 +1431,7 @@ namespace ELLEDEX.Cheats
             if (consumable == null)
                 return;
 
-            UnlockConsumableInternal(_iID, consumable);
+            UnlockConsumableInternal(_iPlayerID, consumable);
         }
 
         private void UnlockConsumableInternal(int _iPlayerID, Consumable consumableSO)
